@@ -1,0 +1,18 @@
+using UnityEngine;
+
+[System.Serializable]
+public class Water : MonoBehaviour {
+ 
+	
+	public virtual void Update ()
+	{
+		float r;
+		// The texture offset scrolls 1/20 of a unit per second; for example, one full texture
+		// repeat takes 20 seconds.
+		r = (float) ((Component) this).renderer.material.mainTextureOffset.y + Time.deltaTime / 20;
+		Vector2 offset;
+		offset = ((Component) this).renderer.material.mainTextureOffset;
+		offset.y = r;
+		((Component) this).renderer.material.mainTextureOffset = offset;
+	}
+}

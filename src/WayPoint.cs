@@ -1,0 +1,48 @@
+using UnityEngine;
+using System.Collections;
+
+[System.Serializable]
+public class WayPoint : MonoBehaviour {
+ 
+	public int level;
+	public float delaySec;
+	
+	
+	public virtual IEnumerator Start ()
+	{
+		((Renderer) ((GameObject) gameObject).renderer).enabled = false;
+		// The waypoint for the furthest level appears only while that level is at most 25. If
+		// masteredLevel is 1, it appears after delaySec.
+		if (level == PlayerPrefs.GetInt("furthestLevel") && PlayerPrefs.GetInt("furthestLevel") <= 25)
+		{
+			if (PlayerPrefs.GetInt("masteredLevel") == 1)
+			{
+				yield return new WaitForSeconds(delaySec);
+				((Renderer) ((GameObject) gameObject).renderer).enabled = true;
+			}
+			else
+			{
+				((Renderer) ((GameObject) gameObject).renderer).enabled = true;
+			}
+		}
+		else
+		{
+			// Waypoints for levels already passed are always shown, again only while furthestLevel
+			// is at most 25.
+			if (level < PlayerPrefs.GetInt("furthestLevel") && PlayerPrefs.GetInt("furthestLevel") <= 25)
+			{
+				((Renderer) ((GameObject) gameObject).renderer).enabled = true;
+			}
+			else
+			{
+				((Renderer) ((GameObject) gameObject).renderer).enabled = false;
+			}
+		}
+		yield break;
+	}
+	
+	
+	public virtual void Update ()
+	{
+	}
+}
