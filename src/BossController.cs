@@ -25,6 +25,8 @@ public class BossController : MonoBehaviour
 
     private GameObject horseSound; 
 
+    private float healthBarWidth;
+
     #region methods
     public virtual void Awake()
     {
@@ -32,6 +34,7 @@ public class BossController : MonoBehaviour
 
         characterController = (CharacterController)transform.GetComponent(typeof(CharacterController));
         healthBar = GameObject.Find("HealthBar");
+        healthBarWidth = healthBar.transform.localScale.x;
        
         // Expects exactly four objects named habsburger_1 to habsburger_4, each with an enemy
         // child; a missing one makes Find return null and Awake throws.
@@ -88,9 +91,8 @@ public class BossController : MonoBehaviour
                 GameObject.Destroy(horseSound);
 
             }
-            // Scales the current width, not the full width, by life/3, so the bar shrinks by
-            // compounding factors: 1 becomes 2/3, then 2/9, then 0.
-            healthBar.transform.localScale = new Vector3(healthBar.transform.localScale.x * life / 3, 0.01f, 1);
+            // The bar shows life/3 of its full width: 2/3, then 1/3, then 0.
+            healthBar.transform.localScale = new Vector3(healthBarWidth * life / 3, 0.01f, 1);
             
             float healthBarPosX = 0.6758f;
 

@@ -11,9 +11,8 @@ public class EnemyAnimation : MonoBehaviour
     public virtual void Awake()
     {
         anim = transform.parent.animation;
-        // The patrol tag is matched in lower case here, so a parent tagged Patrouille starts with
-        // the stand clip.
-        if (transform.parent.tag == "patrouille")
+        // A parent tagged Patrouille walks; any other stands.
+        if (transform.parent.tag == "Patrouille")
             standard = "walk";
         else
             standard = "stand";

@@ -213,11 +213,12 @@ public class StoryLocal : MonoBehaviour {
 			// in, or ends the story if none is left.
 			while (i < 2)
 			{
+				// Each fade's clock starts when that fade starts.
+				lastTime = (float) Time.realtimeSinceStartup;
 				while (f <= 1)
 				{
 					// f accumulates the real time elapsed since the last frame, so each fade lasts
-					// about one second. lastTime is only set inside this loop, so the first step
-					// includes all the time since the previous fade.
+					// about one second.
 					f += Time.realtimeSinceStartup - lastTime;
 					if (!visible)
 					{

@@ -333,8 +333,8 @@ public class PlayerStats : MonoBehaviour
         // The collider goes first so the item cannot be picked up again while it tweens away over
         // one second; the object itself is not destroyed here.
         Destroy(item.collider);
-        // MoveTo is given a world position, not an offset from the item.
-        iTween.MoveTo(item.gameObject, new Vector3(0, 3, 0), 1);
+        // The item rises 3 units from where it is.
+        iTween.MoveTo(item.gameObject, item.transform.position + new Vector3(0, 3, 0), 1);
         iTween.ScaleTo(item.gameObject, new Vector3(0, 0, 0), 1);
         
         /* PARTICLES EDELWEISS*/
