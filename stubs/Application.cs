@@ -111,6 +111,8 @@ namespace UnityEngine
         public static void Press(string buttonName) { pressed.Add(buttonName); }
 
         internal static void NextFrame() { down = pressed; pressed = new HashSet<string>(); }
+
+        internal static void Clear() { touches.Clear(); axes.Clear(); pressed.Clear(); down.Clear(); }
     }
 
     [AttributeUsage(AttributeTargets.Field)]

@@ -41,7 +41,8 @@ namespace UnityEngine
 
         public void Play(string name)
         {
-            foreach (AnimationState s in states.Values.Where(s => s.layer == this[name].layer)) s.enabled = false;
+            int layer = this[name].layer;
+            foreach (AnimationState s in states.Values.Where(s => s.layer == layer)) s.enabled = false;
             Blend(name, 1);
         }
 

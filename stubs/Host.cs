@@ -41,10 +41,10 @@ namespace UnityEngine
         {
             foreach (GameObject go in scene.ToList()) Object.Destroy(go);
             coroutines.Clear();
+            inFrame = false;
             Time.time = Time.realtimeSinceStartup = 0;
             Time.timeScale = 1;
-            Input.touches.Clear();
-            Input.axes.Clear();
+            Input.Clear();
             PlayerPrefs.DeleteAll();
             Resources.loaded.Clear();
             Application.loadedLevelName = "";
