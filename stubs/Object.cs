@@ -47,7 +47,7 @@ namespace UnityEngine
     public class GameObject : Object
     {
         public string tag = "Untagged";
-        internal bool activeSelf = true, isAsset;
+        internal bool isActive = true, isAsset;
         internal List<Component> components = new List<Component>();
         public Transform transform;
 
@@ -63,12 +63,13 @@ namespace UnityEngine
         }
 
         public GameObject gameObject { get { return this; } }
-        public bool activeInHierarchy { get { return activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
+        public bool activeSelf { get { return isActive; } }
+        public bool activeInHierarchy { get { return isActive && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
         public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 
         public void SetActive(bool value)
         {
-            activeSelf = value;
+            isActive = value;
             if (value) Host.Added(this);
         }
 
@@ -142,7 +143,7 @@ namespace UnityEngine
 
         internal GameObject Copy(Transform parent)
         {
-            GameObject copy = new GameObject(name) { tag = tag, activeSelf = activeSelf };
+            GameObject copy = new GameObject(name) { tag = tag, isActive = isActive };
             copy.components.Clear();
             foreach (Component c in components)
             {

@@ -25,17 +25,14 @@ public class iTween : MonoBehaviour
         tween.from = from;
         tween.to = to;
         tween.duration = time;
-        tween.Apply(time > 0 ? 0 : 1);
+        tween.Update();
     }
 
+    /// <summary>A tween takes its first step when it is made, so one made anew each frame still moves.</summary>
     public virtual void Update()
     {
         elapsed += Time.deltaTime;
-        Apply(elapsed / duration);
-    }
-
-    void Apply(float t)
-    {
+        float t = duration > 0 ? elapsed / duration : 1;
         Vector3 value = from + (to - from) * Mathf.Clamp01(t);
         if (kind == "move") transform.position = value;
         else if (kind == "rotate") transform.eulerAngles = value;

@@ -42,6 +42,7 @@ public abstract class GameTest
     protected EnemyController Enemy(string groupTag, string groupName, float x, float targetX = 0, bool enter = true)
     {
         GameObject group = Scenes.Make(groupName, groupTag, null, new Vector3(x, 0, 0), typeof(EnemyActivator), typeof(BoxCollider), typeof(Animation));
+        Get<BoxCollider>(group).isTrigger = true;
         GameObject enemy = Scenes.Make("enemy", "enemy", group.transform, Vector3.zero, typeof(EnemyController), typeof(EnemyAnimation),
             typeof(CharacterController), typeof(CapsuleCollider), typeof(AudioSource));
         Scenes.Make("Head", "Head", enemy.transform, new Vector3(0, 3, 0), typeof(Collider));
