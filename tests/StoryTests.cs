@@ -48,7 +48,7 @@ public class StoryTests : GameTest
         Assert.StartsWith("Zu Beginn", Text("story_text"));
         Fire();
         Seconds(0.5f);
-        Assert.InRange(Screen(story).color.a, 0.2f, 0.3f);
+        Assert.Equal(("story/story_1", 0.25), (Screen(story).texture.name, System.Math.Round(Screen(story).color.a, 2)));
         Seconds(1.6f);
         Assert.Equal("story/story_2", Screen(story).texture.name);
         Fire();
