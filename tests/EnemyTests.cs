@@ -63,7 +63,9 @@ public class EnemyTests : GameTest
         enemy.KillEnemyBolt();
         enemy.KillEnemyBolt();
         Assert.Equal((0, false, true), (enemy.walkSpeed, enemy.transform.Find("Head").gameObject.activeSelf, group.animation.IsPlaying("die")));
-        Seconds(1.95f);
+        Seconds(1.85f);
+        Assert.Empty(enemy.audio.oneShots);
+        Seconds(0.1f);
         Assert.Single(enemy.audio.oneShots);
         Assert.True(group != null);
         Seconds(0.1f);

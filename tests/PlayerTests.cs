@@ -167,8 +167,10 @@ public class PlayerTests : GameTest
         Touch(Scenes.Item("Finish", 0));
         Assert.Equal(new[] { 1, 2, 1, 1, 2, 3, 0, 1 }, new[] { "currentPoints2", "currentTime2", "apple2", "played2", "lastLevel", "furthestLevel",
             "animationHandler", "masteredLevel" }.Select(key => PlayerPrefs.GetInt(key, -1)));
+        player.transform.position = new Vector3(30, 0, 0);
         Seconds(4.9f);
         Assert.Null(GameObject.Find("playerOverview(Clone)"));
+        Assert.True(GameObject.FindWithTag("MainCamera").transform.position.x < 1);
         Seconds(0.2f);
         Assert.Equal(("1/1", "0:02", "1:00", "JA", "weiter"), (Text("points"), Text("currentTime"), Text("targetTime"), Text("txtApple"), Text("guiText")));
         Assert.Equal((true, false), (GameObject.Find("Texte") != null, GameObject.Find("Texte_en") != null));
