@@ -67,7 +67,7 @@ namespace UnityEngine
     public struct AnimatorStateInfo
     {
         public int nameHash;
-        public float length, normalizedTime;
+        public float length;
     }
 
     public class Animator : Behaviour
@@ -97,7 +97,7 @@ namespace UnityEngine
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
         {
-            return new AnimatorStateInfo { nameHash = StringToHash(state), normalizedTime = normalizedTime, length = lengths.TryGetValue(state, out float l) ? l : 1 };
+            return new AnimatorStateInfo { nameHash = StringToHash(state), length = lengths.TryGetValue(state, out float l) ? l : 1 };
         }
     }
 

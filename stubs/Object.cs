@@ -31,8 +31,6 @@ namespace UnityEngine
             else obj.destroyed = true;
         }
 
-        public static Object Instantiate(Object original) { return Instantiate(original, ((GameObject)original).transform.position, ((GameObject)original).transform.rotation); }
-
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
             GameObject clone = ((GameObject)original).Copy(null);
