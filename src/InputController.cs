@@ -38,8 +38,9 @@ public class InputController : MonoBehaviour
 
     public virtual void Update()
     {
-        // A knockback is not walked off at once: input waits until the hit is over.
-        if (isInMenu || Time.time < hitEnd)
+        // A knockback is not walked off at once: input waits until the hit is over. A story
+        // stops time without a menu, and its Fire1 pages on.
+        if (isInMenu || Time.timeScale == 0 || Time.time < hitEnd)
             return;
 
         float horizontal = Input.GetAxis("Horizontal");

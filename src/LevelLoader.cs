@@ -25,6 +25,8 @@ public class LevelLoader : MonoBehaviour
 	
 	public virtual void Awake ()
 	{
+		// Resets a time scale of 0 left behind by a pause, overview or story in the level scene.
+		Time.timeScale = 1;
 		for (int i = 0; i < targetPoints.Length; i++)
 		{
 			PlayerPrefs.SetInt("targetPoints" + i, targetPoints[i]);

@@ -14,9 +14,13 @@ public class MapTests : GameTest
         return go.renderer;
     }
 
+    /// <summary>Finishes a level and goes on from its overview to the map, with time still stopped.</summary>
+    void LeaveFinishedLevel() { Level(); Touch(Scenes.Item("Finish", 0)); Seconds(5.1f); player.StoryEndCheck(false); }
+
     [Fact]
     public void ATileShowsItsBadgesOpensByItsRulesAndLoadsItsLevel()
     {
+        LeaveFinishedLevel();
         foreach (var (key, value) in new[] { ("currentPoints0", 5), ("currentTime0", 30), ("apple0", 1), ("played0", 1), ("furthestLevel", 1) }) PlayerPrefs.SetInt(key, value);
         LevelLoader map = Scenes.Map(new[] { 5, 5, 5 }, new[] { 60, 60, 60 });
         LevelController first = Scenes.Tile(map, 1), second = Scenes.Tile(map, 2), third = Scenes.Tile(map, 3);
@@ -96,6 +100,8 @@ public class MapTests : GameTest
     [Fact]
     public void WaypointsShowPassedLevelsAndTheFurthestAfterItsDelay()
     {
+        LeaveFinishedLevel();
+        Scenes.Map(new int[1], new int[1]);
         PlayerPrefs.SetInt("furthestLevel", 3);
         PlayerPrefs.SetInt("masteredLevel", 1);
         Renderer[] waypoints = { WayPoint(2, 1), WayPoint(3, 1), WayPoint(4, 1) };

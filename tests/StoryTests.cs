@@ -54,6 +54,7 @@ public class StoryTests : GameTest
         Fire();
         Seconds(1.1f);
         Assert.Equal((1f, levelMusic, true), (Time.timeScale, tell.clip, story == null));
+        Assert.Equal((3, null), (player.GetBolts(), GameObject.Find("bolt(Clone)")));
     }
 
     [Fact]
