@@ -60,13 +60,15 @@ public static class Scenes
 
     /// <summary>
     /// An enemy group tagged Patrouille or stand at x, with its enemy and the enemy's head; a patrol
-    /// walks to its target, targetX to the side.
+    /// walks to its target, targetX to the side. The group's box is its activation zone and the
+    /// enemy's capsule, its first collider, the attack range: both are triggers.
     /// </summary>
     public static EnemyController Enemy(string groupTag, string groupName, float x, float targetX)
     {
         GameObject group = Make(groupName, groupTag, null, new Vector3(x, 0, 0), typeof(EnemyActivator), typeof(BoxCollider), typeof(Animation));
         GameObject enemy = Make("enemy", "enemy", group.transform, Vector3.zero, typeof(EnemyController), typeof(EnemyAnimation),
-            typeof(CharacterController), typeof(CapsuleCollider), typeof(AudioSource));
+            typeof(CapsuleCollider), typeof(CharacterController), typeof(AudioSource));
+        group.collider.isTrigger = enemy.collider.isTrigger = true;
         Make("Head", "Head", enemy.transform, new Vector3(0, 3, 0), typeof(Collider));
         if (groupTag == "Patrouille") Make("target", null, group.transform, new Vector3(targetX, 0, 0));
         return (EnemyController)enemy.GetComponent(typeof(EnemyController));

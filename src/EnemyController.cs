@@ -127,7 +127,6 @@ public class EnemyController : MonoBehaviour
         {
             if (gameObject)
                 iTween.Stop(gameObject);
-            isAttacking = false;
             enemyAnimation.Patrouille(true);
             Patrouille(true);
         }

@@ -21,20 +21,23 @@ public class EnemyTests : GameTest
     public void APlayerInReachIsAttackedUntilItGetsAway()
     {
         Level();
-        EnemyController enemy = Enemy("stand", "guard", 3);
+        EnemyController enemy = Enemy("Patrouille", "patrol", 3, 20);
         enemy.weapon = Scenes.Make("weapon", "enemy1", enemy.transform, Vector3.zero, typeof(Collider));
         enemy.weapon.collider.enabled = false;
         enemy.canWalkDuringAttack = true;
         enemy.rotationTime = 0.2f;
         Get<CapsuleCollider>(enemy.gameObject).radius = 5;
+        Seconds(1);
+        float x = enemy.transform.position.x;
+        player.transform.position = new Vector3(x - 3, 0, 0);
         enemy.SendMessage("OnTriggerEnter", player.collider);
         enemy.SendMessage("OnTriggerStay", player.collider);
         Seconds(1);
         Assert.Equal((true, true), (enemy.weapon.collider.enabled, enemy.transform.parent.animation.IsPlaying("attack")));
-        Assert.True(enemy.transform.eulerAngles.y > 260 && enemy.transform.position.x < 3);
+        Assert.True(enemy.transform.eulerAngles.y > 260 && enemy.transform.position.x < x);
         player.transform.position = new Vector3(-10, 0, 0);
-        Host.Frame();
-        Assert.Equal((false, true), (enemy.isAttacking, enemy.transform.parent.animation.IsPlaying("stand")));
+        Seconds(0.2f);
+        Assert.Equal((false, true, 90f), (enemy.isAttacking, enemy.transform.parent.animation.IsPlaying("walk"), Mathf.Floor(enemy.transform.eulerAngles.y + 0.5f)));
     }
 
     [Fact]
@@ -63,6 +66,7 @@ public class EnemyTests : GameTest
         enemy.KillEnemyBolt();
         enemy.KillEnemyBolt();
         Assert.Equal((0, false, true), (enemy.walkSpeed, enemy.transform.Find("Head").gameObject.activeSelf, group.animation.IsPlaying("die")));
+        Assert.Null(enemy.collider);
         Seconds(1.85f);
         Assert.Empty(enemy.audio.oneShots);
         Seconds(0.1f);
@@ -77,7 +81,7 @@ public class EnemyTests : GameTest
     public void ABoltFacesItsFlightArmsAfterFourUnitsAndEndsOnSolidsKillingNearEnemies()
     {
         Level();
-        EnemyController near = Enemy("stand", "near", 10), far = Enemy("stand", "far", 20);
+        EnemyController sniper = Enemy("stand", "sniper", 10), far = Enemy("stand", "far", 20);
         GameObject bolt = (GameObject)Object.Instantiate(Resources.Load("items/bolt"), new Vector3(5, 2, 0), Quaternion.identity);
         bolt.rigidbody.velocity = new Vector3(20, 0, 0);
         Host.Frame();
@@ -85,14 +89,15 @@ public class EnemyTests : GameTest
         Host.Frames(10);
         Assert.True(bolt.collider.enabled);
         bolt.SendMessage("OnTriggerStay", far.collider);
-        bolt.SendMessage("OnTriggerEnter", Get<BoxCollider>(near.transform.parent.gameObject));
+        bolt.SendMessage("OnTriggerEnter", Get<BoxCollider>(sniper.transform.parent.gameObject));
+        bolt.SendMessage("OnTriggerEnter", sniper.collider);
         Seconds(0.2f);
         Assert.Equal((7, true), (far.walkSpeed, bolt != null));
         bolt.transform.position = new Vector3(10.5f, 2, 0);
-        bolt.SendMessage("OnTriggerStay", near.collider);
+        bolt.SendMessage("OnTriggerStay", sniper.collider);
         ParticleSystem tail = Get<ParticleSystem>(bolt.transform.Find("parsys_tail").gameObject);
         Seconds(0.15f);
-        Assert.Equal((0, false, true), (near.walkSpeed, tail.enableEmission, bolt == null));
+        Assert.Equal((0, false, true), (sniper.walkSpeed, tail.enableEmission, bolt == null));
     }
 
     [Fact]

@@ -41,15 +41,11 @@ public abstract class GameTest
     /// <summary>An enemy group as the level holds it, entered by the player unless asked otherwise.</summary>
     protected EnemyController Enemy(string groupTag, string groupName, float x, float targetX = 0, bool enter = true)
     {
-        GameObject group = Scenes.Make(groupName, groupTag, null, new Vector3(x, 0, 0), typeof(EnemyActivator), typeof(BoxCollider), typeof(Animation));
-        Get<BoxCollider>(group).isTrigger = true;
-        GameObject enemy = Scenes.Make("enemy", "enemy", group.transform, Vector3.zero, typeof(EnemyController), typeof(EnemyAnimation),
-            typeof(CharacterController), typeof(CapsuleCollider), typeof(AudioSource));
-        Scenes.Make("Head", "Head", enemy.transform, new Vector3(0, 3, 0), typeof(Collider));
-        if (groupTag == "Patrouille") Scenes.Make("target", null, group.transform, new Vector3(targetX, 0, 0));
+        EnemyController enemy = Scenes.Enemy(groupTag, groupName, x, targetX);
+        GameObject group = enemy.transform.parent.gameObject;
         Host.Frame();
         if (enter) { group.SendMessage("OnTriggerEnter", player.collider); Host.Frame(); }
-        return Get<EnemyController>(enemy);
+        return enemy;
     }
 
     /// <summary>A story object with its screens, and the caption text of the scene.</summary>
