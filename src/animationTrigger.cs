@@ -66,7 +66,7 @@ public class animationTrigger : MonoBehaviour {
 		// Every enter starts this coroutine; this check makes extra ones end at once while a run
 		// is playing or after a one-time run.
 		if(!isAnimationPlaying && isRestartAllowed){
-			if(CameraFollowAllowed) cameraControllerPlatformer.ChangeTarget(animatedObj.transform);
+			if(CameraFollowAllowed && cCP) cameraControllerPlatformer.ChangeTarget(animatedObj.transform);
 			
 			isAnimationPlaying = true;
 			animator.speed = 1;//start the animation to play with normal speed!!
@@ -81,7 +81,7 @@ public class animationTrigger : MonoBehaviour {
 			yield return new WaitForSeconds(animator.GetCurrentAnimatorStateInfo(0).length);//continue to reset the animation when it ends !!
 			isAnimationPlaying = false;
 			
-			if(CameraFollowAllowed) cameraControllerPlatformer.ChangeTarget(player);
+			if(CameraFollowAllowed && cCP) cameraControllerPlatformer.ChangeTarget(player);
 			// The one-run lock is set only when the run ends, so entries during the run still play
 			// the sound.
 			if(!RestartAllowed) isRestartAllowed = false;
