@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Boo.Lang.Runtime;
 
 /// <summary>
 /// Level tile on the selection screen. It shows earned badges, decides whether the level is open,
@@ -146,10 +145,10 @@ public class LevelController : MonoBehaviour
 		else
 		{
 			// This flag is written once per level above 11 and is not read in this class.
-			if (PlayerPrefs.GetInt(RuntimeServices.op_Addition("isUnlocked", level)) == 0 && level > 11)
+			if (PlayerPrefs.GetInt("isUnlocked" + level) == 0 && level > 11)
 			{
 				print("its the first time");
-				PlayerPrefs.SetInt(RuntimeServices.op_Addition("isUnlocked", level), 1);
+				PlayerPrefs.SetInt("isUnlocked" + level, 1);
 			}
 			levelLight.intensity = (float)8;
 			if (level <= PlayerPrefs.GetInt("furthestLevel") - 1)
@@ -280,15 +279,15 @@ public class LevelController : MonoBehaviour
 		// gives English.
 		if (unlockPoints != 0)
 		{
-			unlockText = lang != 0 ? RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(unlockText, "FIND "), unlockPoints), " EDELWEISS\nTO UNLOCK!\n") : RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(unlockText, "FINDE "), unlockPoints), " EDELWEISS\nZUM FREISPIELEN!\n");
+			unlockText = lang != 0 ? unlockText + "FIND " + unlockPoints + " EDELWEISS\nTO UNLOCK!\n" : unlockText + "FINDE " + unlockPoints + " EDELWEISS\nZUM FREISPIELEN!\n";
 		}
 		if (unlockTime != 0)
 		{
-			unlockText = lang != 0 ? RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(unlockText, "COMPLETE "), unlockTime), " LEVELS IN\nEXPERT TIME!\n") : RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(unlockText, "BEENDE "), unlockTime), " LEVELS IN\nEXPERTENZEIT!\n");
+			unlockText = lang != 0 ? unlockText + "COMPLETE " + unlockTime + " LEVELS IN\nEXPERT TIME!\n" : unlockText + "BEENDE " + unlockTime + " LEVELS IN\nEXPERTENZEIT!\n";
 		}
 		if (unlockApple != 0)
 		{
-			unlockText = lang != 0 ? RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(unlockText, "FIND "), unlockApple), " APPLES\nTO UNLOCK!") : RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(unlockText, "FINDE "), unlockApple), " AE" + "\u0084" + "PFEL\nZUM FREISPIELEN!");
+			unlockText = lang != 0 ? unlockText + "FIND " + unlockApple + " APPLES\nTO UNLOCK!" : unlockText + "FINDE " + unlockApple + " AE" + "\u0084" + "PFEL\nZUM FREISPIELEN!";
 		}
 		// This replaces any hint built above.
 		if (level == 7 && !(LevelLoader.unlockGame))
