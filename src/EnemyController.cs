@@ -134,7 +134,6 @@ public class EnemyController : MonoBehaviour
 
     public virtual void Update()
     {
-        bool iz = true;
         if (!isEnemyKilled)
         {
             if (capsuleCollider != null)
@@ -147,7 +146,7 @@ public class EnemyController : MonoBehaviour
             }
 
 
-            if (Vector3.Distance(startPos, tellPlayer.position) < 15 && canWalkDuringAttack == iz)
+            if (Vector3.Distance(startPos, tellPlayer.position) < 15 && canWalkDuringAttack)
             {
                 isWalkingDuringAttack = true;
 

@@ -56,7 +56,7 @@ public class LevelController : MonoBehaviour
 	{
 		levelLoader = (LevelLoader)transform.parent.GetComponent(typeof(LevelLoader));
 		levelLight = (Light)transform.Find("light").GetComponent(typeof(Light));
-		lang = PlayerPrefs.GetInt("language", (int)0);
+		lang = PlayerPrefs.GetInt("language", 0);
 		achievementUnlocked = new bool[3];
 		// The level is set 1-based in the inspector and is 0-based from here on. Every lookup
 		// below, such as GetAchievement, levelSpawnArray and the level == 7 check, uses the
@@ -64,7 +64,7 @@ public class LevelController : MonoBehaviour
 		level--;
 		// Reveal delay in seconds, indexed by the 0-based level, so it covers levels 0 to 24 (25
 		// entries).
-		levelSpawnArray = ((float[])(new float[]{0, 2.5f, 2.25f, 1.75f, 2, 2.25f, 2.25f, 1.5f, 2.75f, 3.5f, 2, 1.5f, 1.5f, 2, 2, 1.25f, 1.5f, 2, 2, 1.75f, 2, 3.5f, 1.75f, 2, 2}));
+		levelSpawnArray = new float[]{0, 2.5f, 2.25f, 1.75f, 2, 2.25f, 2.25f, 1.5f, 2.75f, 3.5f, 2, 1.5f, 1.5f, 2, 2, 1.25f, 1.5f, 2, 2, 1.75f, 2, 3.5f, 1.75f, 2, 2};
 		homeBtn = GameObject.FindGameObjectWithTag("Finish");
 	}
 	
@@ -114,7 +114,7 @@ public class LevelController : MonoBehaviour
 		{
 			offset.x = 0.75f;
 		}
-		((GameObject)transform.Find("schild/screen").gameObject).renderer.material.SetTextureOffset("_MainTex", offset);
+		transform.Find("schild/screen").renderer.material.SetTextureOffset("_MainTex", offset);
 		// unlockLevel is 1-based like the inspector level, hence the -1. Each condition can only
 		// clear unlocked, so every nonzero requirement must be met.
 		if (unlockLevel != 0 && !levelLoader.GetPlayed(unlockLevel - 1))
@@ -150,7 +150,7 @@ public class LevelController : MonoBehaviour
 				print("its the first time");
 				PlayerPrefs.SetInt("isUnlocked" + level, 1);
 			}
-			levelLight.intensity = (float)8;
+			levelLight.intensity = 8;
 			if (level <= PlayerPrefs.GetInt("furthestLevel") - 1)
 			{
 				transform.localScale = new Vector3(2, 2, 2);
@@ -299,9 +299,5 @@ public class LevelController : MonoBehaviour
 	public virtual void Select ()
 	{
 		levelLoader.Select(level, unlocked, unlockText);
-	}
-	
-	public virtual void Main ()
-	{
 	}
 }

@@ -18,7 +18,7 @@ public class ShootLevel : MonoBehaviour {
 	{
 		playerStats = (PlayerStats) GameObject.Find("CharacterControllerPlatformer").GetComponent(typeof(PlayerStats));
 		totalEnemies = (GUIText) GameObject.Find("enemyCounter").GetComponent(typeof(GUIText));
-		lang = PlayerPrefs.GetInt("language", (int) 0);
+		lang = PlayerPrefs.GetInt("language", 0);
 	}
 	
 	
@@ -31,7 +31,7 @@ public class ShootLevel : MonoBehaviour {
 		{
 			if (totalEnemies != null)
 			{
-				totalEnemies.text = (string) ("Gegner: " + enemiesTotal);
+				totalEnemies.text = "Gegner: " + enemiesTotal;
 			}
 		}
 		else
@@ -40,7 +40,7 @@ public class ShootLevel : MonoBehaviour {
 			{
 				if (totalEnemies != null)
 				{
-					totalEnemies.text = (string) ("Enemies: " + enemiesTotal);
+					totalEnemies.text = "Enemies: " + enemiesTotal;
 				}
 			}
 		}
@@ -58,12 +58,10 @@ public class ShootLevel : MonoBehaviour {
 	
 	public virtual void RemoveGUI ()
 	{
-		bool a;
-		a = true;
 		// destroyGUI keeps the counter text from being destroyed a second time.
-		if (destroyGUI == a)
+		if (destroyGUI)
 		{
-			UnityEngine.Object.Destroy(totalEnemies);
+			Destroy(totalEnemies);
 			destroyGUI = false;
 		}
 	}

@@ -8,14 +8,14 @@ public class Tafel : MonoBehaviour {
 	
 	public virtual void Awake ()
 	{
-		lang = PlayerPrefs.GetInt("language", (int) 0);
+		lang = PlayerPrefs.GetInt("language", 0);
 		int a;
 		a = 0;
 		// Seven signs, tafel_0 to tafel_6, take textures numbered one higher: tafel_1 to tafel_7,
 		// or the tafel_en_ versions.
 		while (a < 7)
 		{
-			((Material) ((Renderer) ((Transform) ((Transform) ((Component) this).transform.Find(("tafel_" + a))).Find("screen")).renderer).material).mainTexture = (Texture) ((Texture) ((lang == 0) ? (Texture) Resources.Load(("tafel/tafel_" + (a + 1))) : (Texture) Resources.Load(("tafel/tafel_en_" + (a + 1)))));
+			transform.Find("tafel_" + a).Find("screen").renderer.material.mainTexture = (lang == 0) ? (Texture)Resources.Load("tafel/tafel_" + (a + 1)) : (Texture)Resources.Load("tafel/tafel_en_" + (a + 1));
 			a++;
 		}
 	}

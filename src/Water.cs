@@ -9,10 +9,10 @@ public class Water : MonoBehaviour {
 		float r;
 		// The texture offset scrolls 1/20 of a unit per second; for example, one full texture
 		// repeat takes 20 seconds.
-		r = (float) ((Component) this).renderer.material.mainTextureOffset.y + Time.deltaTime / 20;
+		r = renderer.material.mainTextureOffset.y + Time.deltaTime / 20;
 		Vector2 offset;
-		offset = ((Component) this).renderer.material.mainTextureOffset;
+		offset = renderer.material.mainTextureOffset;
 		offset.y = r;
-		((Component) this).renderer.material.mainTextureOffset = offset;
+		renderer.material.mainTextureOffset = offset;
 	}
 }

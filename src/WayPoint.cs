@@ -10,7 +10,7 @@ public class WayPoint : MonoBehaviour {
 	
 	public virtual IEnumerator Start ()
 	{
-		((Renderer) ((GameObject) gameObject).renderer).enabled = false;
+		renderer.enabled = false;
 		// The waypoint for the furthest level appears only while that level is at most 25. If
 		// masteredLevel is 1, it appears after delaySec.
 		if (level == PlayerPrefs.GetInt("furthestLevel") && PlayerPrefs.GetInt("furthestLevel") <= 25)
@@ -18,11 +18,11 @@ public class WayPoint : MonoBehaviour {
 			if (PlayerPrefs.GetInt("masteredLevel") == 1)
 			{
 				yield return new WaitForSeconds(delaySec);
-				((Renderer) ((GameObject) gameObject).renderer).enabled = true;
+				renderer.enabled = true;
 			}
 			else
 			{
-				((Renderer) ((GameObject) gameObject).renderer).enabled = true;
+				renderer.enabled = true;
 			}
 		}
 		else
@@ -31,11 +31,11 @@ public class WayPoint : MonoBehaviour {
 			// is at most 25.
 			if (level < PlayerPrefs.GetInt("furthestLevel") && PlayerPrefs.GetInt("furthestLevel") <= 25)
 			{
-				((Renderer) ((GameObject) gameObject).renderer).enabled = true;
+				renderer.enabled = true;
 			}
 			else
 			{
-				((Renderer) ((GameObject) gameObject).renderer).enabled = false;
+				renderer.enabled = false;
 			}
 		}
 		yield break;
