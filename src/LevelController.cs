@@ -190,84 +190,54 @@ public class LevelController : MonoBehaviour
 			// shows the whole group at full size on every visit.
 			if (PlayerPrefs.GetInt("furthestLevel") == 5 && PlayerPrefs.GetInt("bonusLevelHandler") == 0)
 			{
+				foreach (GameObject bonuslvl in levelLoader.aryBonusLvlA)
 				{
-					int i = 0;
-					GameObject[] bonusLevels = (GameObject[])levelLoader.aryBonusLvlA;
-					for (; i < bonusLevels.Length; ++i)
-					{
-						GameObject bonuslvl = (GameObject)bonusLevels[i];
-						bonuslvl.active = true;
-						yield return new WaitForSeconds(0.5f);
-						((Animator)bonuslvl.GetComponent(typeof(Animator))).enabled = true;
-						PlayerPrefs.SetInt("bonusLevelHandler", 1);
-					}
+					bonuslvl.active = true;
+					yield return new WaitForSeconds(0.5f);
+					((Animator)bonuslvl.GetComponent(typeof(Animator))).enabled = true;
+					PlayerPrefs.SetInt("bonusLevelHandler", 1);
 				}
 			}
+			foreach (GameObject bonuslvl in levelLoader.aryBonusLvlA)
 			{
-				int i = 0;
-				GameObject[] bonusLevels = (GameObject[])levelLoader.aryBonusLvlA;
-				for (; i < bonusLevels.Length; ++i)
-				{
-					GameObject bonuslvl = (GameObject)bonusLevels[i];
-					bonuslvl.active = true;
-					bonuslvl.transform.localScale = new Vector3(2, 2, 2);
-				}
+				bonuslvl.active = true;
+				bonuslvl.transform.localScale = new Vector3(2, 2, 2);
 			}
 		}
 		if (PlayerPrefs.GetInt("furthestLevel") >= 14)
 		{
 			if (PlayerPrefs.GetInt("furthestLevel") == 14 && PlayerPrefs.GetInt("bonusLevelHandler") == 0)
 			{
+				foreach (GameObject bonuslvlB in levelLoader.aryBonusLvlB)
 				{
-					int i = 0;
-					GameObject[] bonusLevels = (GameObject[])levelLoader.aryBonusLvlB;
-					for (; i < bonusLevels.Length; ++i)
-					{
-						GameObject bonuslvlB = (GameObject)bonusLevels[i];
-						bonuslvlB.active = true;
-						yield return new WaitForSeconds(0.5f);
-						((Animator)bonuslvlB.GetComponent(typeof(Animator))).enabled = true;
-						PlayerPrefs.SetInt("bonusLevelHandler", 1);
-					}
+					bonuslvlB.active = true;
+					yield return new WaitForSeconds(0.5f);
+					((Animator)bonuslvlB.GetComponent(typeof(Animator))).enabled = true;
+					PlayerPrefs.SetInt("bonusLevelHandler", 1);
 				}
 			}
+			foreach (GameObject bonuslvl in levelLoader.aryBonusLvlB)
 			{
-				int i = 0;
-				GameObject[] bonusLevels = (GameObject[])levelLoader.aryBonusLvlB;
-				for (; i < bonusLevels.Length; ++i)
-				{
-					GameObject bonuslvl = (GameObject)bonusLevels[i];
-					bonuslvl.active = true;
-					bonuslvl.transform.localScale = new Vector3(2, 2, 2);
-				}
+				bonuslvl.active = true;
+				bonuslvl.transform.localScale = new Vector3(2, 2, 2);
 			}
 		}
 		if (PlayerPrefs.GetInt("furthestLevel") >= 25)
 		{
 			if (PlayerPrefs.GetInt("furthestLevel") == 25 && PlayerPrefs.GetInt("bonusLevelHandler") == 0)
 			{
+				foreach (GameObject bonuslvlC in levelLoader.aryBonusLvlC)
 				{
-					int i = 0;
-					GameObject[] bonusLevels = (GameObject[])levelLoader.aryBonusLvlC;
-					for (; i < bonusLevels.Length; ++i)
-					{
-						GameObject bonuslvlC = (GameObject)bonusLevels[i];
-						bonuslvlC.active = true;
-						yield return new WaitForSeconds(0.5f);
-						((Animator)bonuslvlC.GetComponent(typeof(Animator))).enabled = true;
-						PlayerPrefs.SetInt("bonusLevelHandler", 1);
-					}
+					bonuslvlC.active = true;
+					yield return new WaitForSeconds(0.5f);
+					((Animator)bonuslvlC.GetComponent(typeof(Animator))).enabled = true;
+					PlayerPrefs.SetInt("bonusLevelHandler", 1);
 				}
 			}
+			foreach (GameObject bonuslvl in levelLoader.aryBonusLvlC)
 			{
-				int i = 0;
-				GameObject[] bonusLevels = (GameObject[])levelLoader.aryBonusLvlC;
-				for (; i < bonusLevels.Length; ++i)
-				{
-					GameObject bonuslvl = (GameObject)bonusLevels[i];
-					bonuslvl.active = true;
-					bonuslvl.transform.localScale = new Vector3(2, 2, 2);
-				}
+				bonuslvl.active = true;
+				bonuslvl.transform.localScale = new Vector3(2, 2, 2);
 			}
 		}
 		// The next level to play gets no hint text when it is open.
