@@ -74,7 +74,7 @@ public class EnemyController : MonoBehaviour
         currentAngle = (int)transform.eulerAngles.y;
 
         // Stand enemies never patrol, so their patrol positions stay 0.
-        if ((transform.parent.tag == "stand"))
+        if (transform.parent.tag == "stand")
             stand = true;
         else
         {
@@ -139,7 +139,7 @@ public class EnemyController : MonoBehaviour
             if (capsuleCollider != null)
             {
                 // Attacking stops once the player is more than one unit beyond the capsule radius.
-                if (Vector3.Distance(gameObject.transform.position, tellPlayer.position) > (capsuleCollider.radius) + 1)
+                if (Vector3.Distance(gameObject.transform.position, tellPlayer.position) > capsuleCollider.radius + 1)
                 {
                     StopAttaking();
                 }
@@ -173,7 +173,7 @@ public class EnemyController : MonoBehaviour
                     iTween.MoveTo(gameObject, new Vector3(tellPlayer.position.x, transform.position.y, tellPlayer.position.z), 50 / attackWalkSpeed);
                 }
 
-                if (gameObject.transform.parent.name == ("sniper"))
+                if (gameObject.transform.parent.name == "sniper")
                 {
                     // Counts frames, not time, so the fire rate depends on frame rate; 100 frames
                     // at 50 fps is one shot every 2 seconds.
@@ -331,7 +331,7 @@ public class EnemyController : MonoBehaviour
             else
                 size = 1.3f;
 
-            iTween.ScaleTo(gameObject.transform.parent.gameObject, new Vector3(size, (size) - headJumpSize, size), .5f);
+            iTween.ScaleTo(gameObject.transform.parent.gameObject, new Vector3(size, size - headJumpSize, size), .5f);
 
             //play head jump sound
             audio.PlayOneShot(headJumpSound, effect);
@@ -365,18 +365,16 @@ public class EnemyController : MonoBehaviour
         if (weapon2)
             weapon2.collider.enabled = false;
 
-        if ((gameObject.transform.Find("Head") != null) && (gameObject.transform.Find("Head")).GetComponent("Collider"))
+        if (gameObject.transform.Find("Head") != null && gameObject.transform.Find("Head").GetComponent("Collider"))
             gameObject.transform.Find("Head").GetComponent("Collider").active = false;
 
-        Collider[] allObjects = null;
-
-        allObjects = gameObject.GetComponentsInChildren<Collider>();
-        foreach (Collider ua in allObjects)
+        Collider[] allColliders = gameObject.GetComponentsInChildren<Collider>();
+        foreach (Collider col in allColliders)
         {
             // Only child colliders are disabled here; the enemy's own collider and
             // CharacterController are destroyed below.
-            if (ua.gameObject != gameObject)
-                ua.enabled = false;
+            if (col.gameObject != gameObject)
+                col.enabled = false;
         }
 
         Destroy(transform.collider);

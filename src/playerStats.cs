@@ -334,8 +334,8 @@ public class PlayerStats : MonoBehaviour
         // one second; the object itself is not destroyed here.
         Destroy(item.collider);
         // The item rises 3 units from where it is.
-        iTween.MoveTo(item.gameObject, item.transform.position + new Vector3(0, 3, 0), 1);
-        iTween.ScaleTo(item.gameObject, new Vector3(0, 0, 0), 1);
+        iTween.MoveTo(item, item.transform.position + new Vector3(0, 3, 0), 1);
+        iTween.ScaleTo(item, new Vector3(0, 0, 0), 1);
         
         /* PARTICLES EDELWEISS*/
         parsys_edelweiss = (GameObject)Instantiate(Resources.Load("items/parsys_edelweiss"), item.transform.position, Quaternion.identity);
@@ -394,11 +394,9 @@ public class PlayerStats : MonoBehaviour
         life = 0;
 
         /* ALL ENEMIES STOP FOLLOWING CHARACTER */
-        GameObject[] gos = null;
-
         // Retagging enemies from "enemy" to "Untagged" stops anything that looks them up by that
         // tag.
-        gos = GameObject.FindGameObjectsWithTag("enemy");
+        GameObject[] gos = GameObject.FindGameObjectsWithTag("enemy");
 
         foreach (GameObject go in gos) go.tag = "Untagged";
 
@@ -658,8 +656,8 @@ public class PlayerStats : MonoBehaviour
         targetTimeText = (GUIText)GameObject.Find("targetTime").GetComponent(typeof(GUIText));
         appleText = (GUIText)GameObject.Find("txtApple").GetComponent(typeof(GUIText));
 
-        guiSwiss = GameObject.Find("Texte").gameObject;
-        guiEng = GameObject.Find("Texte_en").gameObject;
+        guiSwiss = GameObject.Find("Texte");
+        guiEng = GameObject.Find("Texte_en");
 
         but_tellCompleted = GameObject.Find("Tell_completed");
         // Finds the first object in the scene named "guiText", so it depends on no other object
