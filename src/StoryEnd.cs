@@ -41,8 +41,7 @@ public class StoryEnd : MonoBehaviour {
 		// storyScreen holds totalScreen textures, loaded from story_<startScreen> to
 		// story_<startScreen + totalScreen - 1>.
 		storyScreen = new Texture2D[totalScreen];
-		int a;
-		a = 0;
+		int a = 0;
 		while (a < totalScreen)
 		{
 			storyScreen[a] = (Texture2D)Resources.Load("story/story_" + (startScreen + a));
@@ -130,13 +129,11 @@ public class StoryEnd : MonoBehaviour {
 			}
 			t++;
 		}
-		Color textColor;
-		textColor = storyTextGUI.material.color;
+		Color textColor = storyTextGUI.material.color;
 		// Text alpha is twice the screen alpha, so text is fully opaque at the 0.5 screen maximum.
 		textColor.a = alpha * 2;
 		storyTextGUI.material.color = textColor;
-		Color screenColor;
-		screenColor = storyGUI.color;
+		Color screenColor = storyGUI.color;
 		screenColor.a = alpha;
 		storyGUI.color = screenColor;
 	}
@@ -144,8 +141,7 @@ public class StoryEnd : MonoBehaviour {
 	
 	public virtual IEnumerator Story ()
 	{
-		Color black;
-		black = blackGUI.color;
+		Color black = blackGUI.color;
 		// The black backdrop is set to half opacity before the current screen fades out.
 		black.a = 0.5f;
 		blackGUI.color = black;

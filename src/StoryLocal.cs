@@ -129,8 +129,7 @@ public class StoryLocal : MonoBehaviour {
 		storyGUI.enabled = true;
 		blackGUI.enabled = true;
 		storyScreen = new Texture2D[totalScreen];
-		int s;
-		s = 0;
+		int s = 0;
 		while (s < totalScreen)
 		{
 			storyScreen[s] = (Texture2D)Resources.Load("story/story_" + (startScreen + s));
@@ -160,8 +159,7 @@ public class StoryLocal : MonoBehaviour {
 		{
 			storyText = new string[] {"At the beginning of the 13th century, the Counts of Habsburg send reeves\nacross the land to subjugate the inhabitants of Uri, Schwyz and Nidwalden.", "In the almost impenetrable Schächental valley,\nsurrounded by high mountains with gleaming white snow-capped peaks,\nlives the respectable mountain farmer William Tell.", "Tell often goes hunting.\nHis reputation precedes him as the best crossbowman for miles around.", "Once a month, Tell takes his son Walter down into the valley\nto pick up provisions in nearby Altdorf – and so the scene is set\nfor the legend of William Tell...", "This hat represents me, the reeve Hermann Gessler.\nWhy do you not bow before it?", "That is ridiculous!\nNever in my life will I bow before a hat!", "You dare to disobey my laws! You will receive your rightful punishment.\nI have heard that you are an excellent shot. Now is your chance to prove it:\nshoot this apple from your son's head! If you succeed you are free to go.", "Congratulations!\nAn excellent shot, Tell! As promised, you are a free man.\nBut tell me, what were you planning to do with the second bolt?", "If I had hit my son Walter with the first bolt, I would have pierced\nyour heart with the second, or my name is not Tell!", "Seize him! You can spend the rest of your life thinking about your bold answer\nin the dungeon of my castle in Küssnacht.", "Despite warnings of a storm,\nGessler has his ship readied for the journey to Küssnacht.", "Together with his prisoner William Tell and his soldiers, Gessler rows across\na choppy Lake Lucerne. The storm grows fiercer every minute.\nGessler panics: Tell, you are very strong, only you can save us. Take the oars.", "Tell grasps the oar and shouts:\n\u009COur only chance is to head for the shore below the Axen cliffs!", "Tell seizes his chance.", "He leaps to shore and escapes from Gessler and his soldiers.", "The simple mountain farmer knows that he and his family\nwill never be safe as long as Gessler is alive.", "He decides to take revenge and wait for Gessler\non the Hohle Gasse road in Küssnacht.\nOne thing is for sure: Gessler must come along the Hohle Gasse!", "Tell knows the region like the back of his hand.\nHe immediately sets off to ambush Gessler as planned.", "Once he reaches the Hohle Gasse, Tell finds a place to lie in wait.", "Shoot Gessler three times to defeat him. But beware of the wild animals!\nTo hit him, press the left direction button while shooting.", "AARGHH!", "You have defeated Gessler!", "Your deeds will become famous throughout the entire country.\nThanks to you, the people increasingly throw off the shackles of the detested\nreeves and fight for a free country.", "And so ends the story of William Tell – but the fight for freedom goes on...", "Access the missing bonus levels by collecting all edelweiss flowers,\nshooting the hidden apples and completing every level in expert time."};
 		}
-		Vector3 position;
-		position = transform.position;
+		Vector3 position = transform.position;
 		position.x = 0;
 		transform.position = position;
 		// Game time is paused while the story plays. Story therefore times its fades with
@@ -186,8 +184,7 @@ public class StoryLocal : MonoBehaviour {
 			{
 				audioSource.clip = soundOld;
 				audioSource.Play();
-				Color black;
-				black = blackGUI.color;
+				Color black = blackGUI.color;
 				black.a = 0;
 				blackGUI.color = black;
 			}
@@ -199,8 +196,7 @@ public class StoryLocal : MonoBehaviour {
 				}
 				else
 				{
-					Color black;
-					black = blackGUI.color;
+					Color black = blackGUI.color;
 					black.a = 0.5f;
 					blackGUI.color = black;
 				}
@@ -227,14 +223,12 @@ public class StoryLocal : MonoBehaviour {
 					{
 						alpha = Mathf.Lerp(0, 0.5f, f);
 					}
-					Color textColor;
-					textColor = storyTextGUI.material.color;
+					Color textColor = storyTextGUI.material.color;
 					// Text alpha is doubled so the text is fully opaque when the screen sits at
 					// 0.5.
 					textColor.a = alpha * 2;
 					storyTextGUI.material.color = textColor;
-					Color screenColor;
-					screenColor = storyGUI.color;
+					Color screenColor = storyGUI.color;
 					screenColor.a = alpha;
 					storyGUI.color = screenColor;
 					lastTime = Time.realtimeSinceStartup;

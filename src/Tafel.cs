@@ -9,8 +9,7 @@ public class Tafel : MonoBehaviour {
 	public virtual void Awake ()
 	{
 		lang = PlayerPrefs.GetInt("language", 0);
-		int a;
-		a = 0;
+		int a = 0;
 		// Seven signs, tafel_0 to tafel_6, take textures numbered one higher: tafel_1 to tafel_7,
 		// or the tafel_en_ versions.
 		while (a < 7)
