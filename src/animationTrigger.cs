@@ -16,7 +16,7 @@ public class animationTrigger : MonoBehaviour {
 	private bool isRestartAllowed;
 	
 	private Animator animator;
-	private int animationName;
+	private int animationNameHash;
 	
 	private CameraControllerPlatformer cameraControllerPlatformer;
 	
@@ -42,7 +42,7 @@ public class animationTrigger : MonoBehaviour {
 		
 		// Stores the layer 0 state the object starts in, so each run replays that same state from
 		// its beginning.
-		animationName = animator.GetCurrentAnimatorStateInfo(0).nameHash;
+		animationNameHash = animator.GetCurrentAnimatorStateInfo(0).nameHash;
 		// Freezes the animation at its first frame until a trigger starts it.
 		animator.speed = 0;
 		isAnimationPlaying = false;
@@ -70,7 +70,7 @@ public class animationTrigger : MonoBehaviour {
 			
 			isAnimationPlaying = true;
 			animator.speed = 1;//start the animation to play with normal speed!!
-			animator.Play(animationName, -1, 0);
+			animator.Play(animationNameHash, -1, 0);
 			if(cameraShake){
 				yield return new WaitForSeconds(shakeStart);
 				if(cCP) cameraControllerPlatformer.Shake(shakeStrength);
