@@ -138,7 +138,7 @@ public class LevelController : MonoBehaviour
 		{
 			unlocked = false;
 		}
-		if (!(unlocked))
+		if (!unlocked)
 		{
 			((Animator)GetComponent(typeof(Animator))).active = false;
 		}
